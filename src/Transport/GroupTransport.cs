@@ -40,7 +40,7 @@ namespace UserGroups.Transport
 
         /// <summary>
         /// Depth-first, parent before its children; for Global with five regions and their
-        /// subgroups this yields ten groups.
+        /// subgroups this yields twelve groups.
         /// </summary>
         public List<GroupTransport> Unroll()
         {
