@@ -82,9 +82,6 @@ namespace System.Windows
 
         internal virtual void Show(TextWriter w, string indent, List<TreeViewItem> shown)
         {
-            string line = string.Join(" ", Words(true));
-            if (line != "")
-                w.WriteLine(indent + line);
         }
 
         /// <summary>
