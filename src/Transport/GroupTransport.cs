@@ -17,8 +17,7 @@ namespace UserGroups.Transport
                 // Subscribing here lets users added to any child bubble up into this group's own
                 // list.
                 foreach (GroupTransport gt in value)
-                    gt.UsersAdded += new System.EventHandler<GroupTransport.GroupUserAddedEventArgs>(
-                        _GroupUsersAdded);
+                    gt.UsersAdded += new EventHandler<GroupUserAddedEventArgs>(_GroupUsersAdded);
             }
         }
 
