@@ -69,10 +69,7 @@ namespace UserGroups.Service
             // for that group.
             e.Entity.Sort((u1,u2) => u1.Username.CompareTo(u2.Username));
             foreach (UserTransport user in e.Entity)
-            {
-                TreeNode user_node = new TreeNode(user);
-                _children.Add(user_node);
-            }
+                _children.Add(new TreeNode(user));
         }
     }
 }
