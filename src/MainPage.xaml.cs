@@ -23,7 +23,7 @@ namespace UserGroups
             if (e.Entity.DataContext is UserTransport)
             {
                 UserList.Visibility = Visibility.Collapsed;
-                UserInfo.DataContext = e.Entity.DataContext as UserTransport;
+                UserInfo.DataContext = e.Entity.DataContext;
                 UserInfo.Visibility = Visibility.Visible;
             }
             else
